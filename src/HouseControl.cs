@@ -11,6 +11,9 @@ public class HouseControl : MonoBehaviour {
 	public GameObject streetLight;
 	public bool outerLight;
 	public bool innerLight;
+
+	// The banana pickup that HouseSideSpawner asks for with "CubeThis"
+	public GameObject cube;
 	
 	// Daynight
 	private bool isNight;
@@ -50,6 +53,13 @@ public class HouseControl : MonoBehaviour {
 		
 		// Removes only this component after three seconds; the game object and spawned trees stay.
 		Destroy (this, 3f);
+	}
+	
+	// Places the banana pickup on this lot, under the lot's parent as the trees go.
+	void CubeThis()
+	{
+		GameObject c = Instantiate(cube, transform.position, transform.rotation) as GameObject;
+		c.transform.parent = transform.parent;
 	}
 	
 	// Update is called once per frame

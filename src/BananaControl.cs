@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BananaControl : MonoBehaviour {
+
+	public bool isCenterBanana;
+	public SceneControl sceneControl;
+}

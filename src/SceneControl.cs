@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SceneControl : MonoBehaviour {
+
+	public bool isDay = true;
+}
