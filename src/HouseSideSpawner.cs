@@ -92,7 +92,7 @@ public class HouseSideSpawner : MonoBehaviour {
 		{
 			horseIndices = FindHoles(numberOfObjects, 1);
 		}
-		else if ((radius < 10f && curLevel < 2) || (radius > 10f && curLevel >= 2))
+		else if ((radius < 10f && curLevel < 2) || (radius >= 10f && curLevel >= 2))
 		{
 			horseIndices = FindHoles(numberOfObjects, Random.Range(3, 4));
 		}

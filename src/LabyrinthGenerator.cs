@@ -270,7 +270,7 @@ public class LabyrinthGenerator : MonoBehaviour {
 		
 		// lastTrain starts at 0, so this adds a train as soon as radius passes 12 while under the
 		// limit.
-		if (radius - lastTrain > 12f && trainCount < trainLimit)
+		else if (radius - lastTrain > 12f && trainCount < trainLimit)
 		{
 			SpawnTrain();
 		}

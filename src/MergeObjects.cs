@@ -29,7 +29,7 @@ public class MergeObjects : MonoBehaviour
 		}
 		foreach (MeshFilter mf in meshFilters)
 		{
-			if (mf.sharedMesh == null)
+			if (mf.sharedMesh == null || mf.renderer == null || mf.renderer.sharedMaterial == null)
 			{
 				continue;
 			}

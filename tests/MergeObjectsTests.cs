@@ -26,14 +26,19 @@ public class MergeObjectsTests
 		GameObject turned = Part (group, "Turned", grass, triangle, new Vector3 (0f, 2f, 0f));
 		turned.transform.rotation = Quaternion.LookRotation (Vector3.right);
 		GameObject empty = Part (group, "Empty", stone, null, Vector3.zero);
+		GameObject unpainted = Part (group, "Unpainted", null, triangle, Vector3.zero);
+		GameObject bare = new GameObject ("Bare");
+		bare.transform.parent = group.transform;
+		bare.AddComponent<MeshFilter> ().sharedMesh = triangle;
 		group.AddComponent<MergeObjects> ();
 		Engine.Run (0.02f);
 
-		Assert.Equal (new[] { "Turned", "Empty", "Combined mesh", "Combined mesh" }, group.transform.Cast<Transform> ().Select (t => t.name));
+		Assert.Equal (new[] { "Turned", "Empty", "Unpainted", "Bare", "Combined mesh", "Combined mesh" }, group.transform.Cast<Transform> ().Select (t => t.name));
 		Assert.False (turned.GetComponent<MeshRenderer> ().enabled);
 		Assert.True (empty.GetComponent<MeshRenderer> ().enabled);
+		Assert.True (unpainted.GetComponent<MeshRenderer> ().enabled);
 
-		GameObject[] combined = group.transform.Cast<Transform> ().Skip (2).Select (t => t.gameObject).ToArray ();
+		GameObject[] combined = group.transform.Cast<Transform> ().Skip (4).Select (t => t.gameObject).ToArray ();
 		Assert.Equal (new[] { stone, grass }, combined.Select (c => c.GetComponent<MeshRenderer> ().sharedMaterial));
 		Assert.All (combined, c =>
 		{
