@@ -85,29 +85,29 @@ public class HouseSideSpawner : MonoBehaviour {
 	
 	private void MainSpawn()
 	{
-		List<int> horseIndices = new List<int>();
+		List<int> holeIndices = new List<int>();
 		
 		// Integer Random.Range excludes its maximum, so the gap counts are 1, 3, 4–5 or 5–7.
 		if (radius < 10f && curLevel >= 2)
 		{
-			horseIndices = FindHoles(numberOfObjects, 1);
+			holeIndices = FindHoles(numberOfObjects, 1);
 		}
 		else if ((radius < 10f && curLevel < 2) || (radius >= 10f && curLevel >= 2))
 		{
-			horseIndices = FindHoles(numberOfObjects, Random.Range(3, 4));
+			holeIndices = FindHoles(numberOfObjects, Random.Range(3, 4));
 		}
 		else if (radius < 20f && curLevel < 2)
 		{
-			horseIndices = FindHoles(numberOfObjects, Random.Range(4, 6));
+			holeIndices = FindHoles(numberOfObjects, Random.Range(4, 6));
 		}
 		else
 		{
-			horseIndices = FindHoles(numberOfObjects, Random.Range(5, 8));	
+			holeIndices = FindHoles(numberOfObjects, Random.Range(5, 8));	
 		}
 		
 		// Get monster positions
-		int monsterPoint = Random.Range(0, horseIndices.Count);
-		int monsterPoint2 = Random.Range(0, horseIndices.Count);
+		int monsterPoint = Random.Range(0, holeIndices.Count);
+		int monsterPoint2 = Random.Range(0, holeIndices.Count);
 		
 		if (monsterPoint2 == monsterPoint)
 		{
@@ -116,7 +116,7 @@ public class HouseSideSpawner : MonoBehaviour {
 			monsterPoint2++;
 		}
 		
-		if (monsterPoint2 >= horseIndices.Count)
+		if (monsterPoint2 >= holeIndices.Count)
 		{
 			monsterPoint2 = 0;
 		}
@@ -126,10 +126,10 @@ public class HouseSideSpawner : MonoBehaviour {
 		int bananaIndex2 = Random.Range(Mathf.FloorToInt(numberOfObjects * 0.33f), Mathf.FloorToInt(numberOfObjects * 0.66f));
 		int bananaIndex3 = Random.Range(Mathf.FloorToInt(numberOfObjects * 0.66f), numberOfObjects);
 		
-		if (horseIndices.Contains(bananaIndex))
+		if (holeIndices.Contains(bananaIndex))
 		{
 			// Steps past gaps, wrapping at the end. This ends only if some index is not a gap.
-			while (horseIndices.Contains(bananaIndex))
+			while (holeIndices.Contains(bananaIndex))
 			{
 				bananaIndex++;
 				
@@ -140,9 +140,9 @@ public class HouseSideSpawner : MonoBehaviour {
 			}
 		}
 		
-		if (horseIndices.Contains(bananaIndex2))
+		if (holeIndices.Contains(bananaIndex2))
 		{
-			while (horseIndices.Contains(bananaIndex2))
+			while (holeIndices.Contains(bananaIndex2))
 			{
 				bananaIndex2++;
 				
@@ -153,9 +153,9 @@ public class HouseSideSpawner : MonoBehaviour {
 			}
 		}
 		
-		if (horseIndices.Contains(bananaIndex3))
+		if (holeIndices.Contains(bananaIndex3))
 		{
-			while (horseIndices.Contains(bananaIndex3))
+			while (holeIndices.Contains(bananaIndex3))
 			{
 				bananaIndex3++;
 				
@@ -171,7 +171,7 @@ public class HouseSideSpawner : MonoBehaviour {
 			float angle = i * Mathf.PI * 2 / numberOfObjects;
 			Vector3 pos =  new Vector3(Mathf.Cos(angle), 0, Mathf.Sin(angle)) * radius;
 			
-			if (!horseIndices.Contains(i))
+			if (!holeIndices.Contains(i))
 			{
 				housePiece = houses[Random.Range(0, houses.Length)];
 				
@@ -195,7 +195,7 @@ public class HouseSideSpawner : MonoBehaviour {
 			}
 			else
 			{
-				if (i == horseIndices[monsterPoint] && monsters.Length > 0)
+				if (i == holeIndices[monsterPoint] && monsters.Length > 0)
 				{
 					GameObject mo = Instantiate(monsters[Random.Range(0, monsters.Length)], new Vector3(pos.x, .1f, pos.z), Quaternion.LookRotation(-pos)) as GameObject;
 					// Monsters stay under this spawner, while houses and pickups go under
@@ -203,7 +203,7 @@ public class HouseSideSpawner : MonoBehaviour {
 					mo.transform.parent = transform;
 				}
 				
-				if (i == horseIndices[monsterPoint2] && monsters.Length > 0 && curLevel > 2)
+				if (i == holeIndices[monsterPoint2] && monsters.Length > 0 && curLevel > 2)
 				{
 					GameObject mo = Instantiate(monsters[Random.Range(0, monsters.Length)], new Vector3(pos.x, .1f, pos.z), Quaternion.LookRotation(-pos)) as GameObject;
 					mo.transform.parent = transform;
@@ -218,9 +218,7 @@ public class HouseSideSpawner : MonoBehaviour {
 	{
 		// Integer division: 34 pieces give 3 + 0.2, floored to 3 pickups. Fewer than 10 pieces
 		// give none.
-		float mon = numberOfObjects / 10 + 0.2f;
-		
-		int count = Mathf.FloorToInt (mon);
+		int count = Mathf.FloorToInt (numberOfObjects / 10 + 0.2f);
 		
 		for (int i = 0; i < count; i++)
 		{
@@ -255,9 +253,9 @@ public class HouseSideSpawner : MonoBehaviour {
 	
 	private void GroupMeshes()
 	{
-		int count2 = meshFilt.Count / 30;
+		int groupCount = meshFilt.Count / 30;
 		
-		for (int y = 0; y < count2; y++)
+		for (int y = 0; y < groupCount; y++)
 		{
 			GameObject housegr = new GameObject("HouseGroup");
 			housegr.transform.parent = transform;
@@ -266,14 +264,12 @@ public class HouseSideSpawner : MonoBehaviour {
 			housegr.SetActive(false);
 			housegr.AddComponent<MergeObjects>();
 			
-			float total2 = y * 40 + .5f;
-			
-			int startingPoint2 = Mathf.FloorToInt(total2);
-			int counting2 = startingPoint2 + 40;
-			counting2 = Mathf.Clamp(counting2, startingPoint2, meshFilt.Count);
+			int startingPoint = Mathf.FloorToInt(y * 40 + .5f);
+			int endPoint = startingPoint + 40;
+			endPoint = Mathf.Clamp(endPoint, startingPoint, meshFilt.Count);
 			
 			//add house meshes to housegr
-			for (int i = startingPoint2; i < counting2; i++)
+			for (int i = startingPoint; i < endPoint; i++)
 			{
 				meshFilt[i].transform.parent = housegr.transform;
 			}
