@@ -73,20 +73,17 @@ public class LabyrinthGenerator : MonoBehaviour {
 		}
 		
 		// Create parent cars
-		GameObject Tcarpar = new GameObject("CarParent");
-		carParent = Tcarpar.transform;
+		carParent = new GameObject("CarParent").transform;
 		carParent.parent = transform;
-		carParent.position = new Vector3(0f, 0f, 0f);
+		carParent.position = Vector3.zero;
 		
-		GameObject Tgrasspar = new GameObject("GrassParent");
-		grassParent = Tgrasspar.transform;
+		grassParent = new GameObject("GrassParent").transform;
 		grassParent.parent = transform;
-		grassParent.position = new Vector3(0f, 0f, 0f);
+		grassParent.position = Vector3.zero;
 		
-		GameObject Thouspar = new GameObject("Houseparent");
-		houseParent = Thouspar.transform;
+		houseParent = new GameObject("Houseparent").transform;
 		houseParent.parent = transform;
-		houseParent.position = new Vector3(0f, 0f, 0f);
+		houseParent.position = Vector3.zero;
 	}
 	
 	public void BeginConstruction(GameManager gm)
@@ -176,18 +173,17 @@ public class LabyrinthGenerator : MonoBehaviour {
 		// Radius 10 gives 200 slots. Each run fills 10 + curLevel consecutive slots from a random
 		// start.
 		numberOfBanana = Mathf.FloorToInt(radius * 20f + 0.2f);
-		int rand = 10 + curLevel;
+		int runLength = 10 + curLevel;
 		
 		if (radius < 15)
 		{
-			float rando = numberOfBanana * 0.5f;
-			int randInt = Mathf.FloorToInt(rando);
+			int sectionSize = Mathf.FloorToInt(numberOfBanana * 0.5f);
 			
-			int random = Random.Range(0, randInt);
-			int buffer = (rand + random);
+			int start = Random.Range(0, sectionSize);
+			int end = runLength + start;
 			
 			// Slots past numberOfBanana wrap round the ring, since the angle just exceeds 2π.
-			for (int i4 = random; i4 < buffer; i4++)
+			for (int i4 = start; i4 < end; i4++)
 			{
 				float angle = i4 * Mathf.PI * 2 / numberOfBanana;
 				Vector3 pos =  new Vector3(Mathf.Cos(angle), 0, Mathf.Sin(angle)) * radius;
@@ -196,10 +192,10 @@ public class LabyrinthGenerator : MonoBehaviour {
 				gr.GetComponent<BananaControl>().sceneControl = sceneControl;
 			}
 			
-			random = Random.Range(randInt, numberOfBanana);
-			buffer = (int) rand + random;
+			start = Random.Range(sectionSize, numberOfBanana);
+			end = runLength + start;
 			
-			for (int i5 = random; i5 < buffer; i5++)
+			for (int i5 = start; i5 < end; i5++)
 			{
 				float angle = i5 * Mathf.PI * 2 / numberOfBanana;
 				Vector3 pos =  new Vector3(Mathf.Cos(angle), 0, Mathf.Sin(angle)) * radius;
@@ -212,13 +208,12 @@ public class LabyrinthGenerator : MonoBehaviour {
 		{
 			// From radius 15 up there are three runs, starting in [0,30%), [30%,60%) and
 			// [60%,100%) of the slots.
-			float rando = numberOfBanana * 0.3f;
-			int randInt = Mathf.FloorToInt(rando);
+			int sectionSize = Mathf.FloorToInt(numberOfBanana * 0.3f);
 			
-			int random = Random.Range(0, randInt);
-			int buffer = (rand + random);
+			int start = Random.Range(0, sectionSize);
+			int end = runLength + start;
 			
-			for (int i4 = random; i4 < buffer; i4++)
+			for (int i4 = start; i4 < end; i4++)
 			{
 				float angle = i4 * Mathf.PI * 2 / numberOfBanana;
 				Vector3 pos =  new Vector3(Mathf.Cos(angle), 0, Mathf.Sin(angle)) * radius;
@@ -227,10 +222,10 @@ public class LabyrinthGenerator : MonoBehaviour {
 				gr.GetComponent<BananaControl>().sceneControl = sceneControl;
 			}
 			
-			random = Random.Range(randInt, Mathf.FloorToInt((float)randInt * 2f));
-			buffer = (int) rand + random;
+			start = Random.Range(sectionSize, Mathf.FloorToInt(sectionSize * 2f));
+			end = runLength + start;
 			
-			for (int i5 = random; i5 < buffer; i5++)
+			for (int i5 = start; i5 < end; i5++)
 			{
 				float angle = i5 * Mathf.PI * 2 / numberOfBanana;
 				Vector3 pos =  new Vector3(Mathf.Cos(angle), 0, Mathf.Sin(angle)) * radius;
@@ -239,12 +234,12 @@ public class LabyrinthGenerator : MonoBehaviour {
 				gr.GetComponent<BananaControl>().sceneControl = sceneControl;
 			}
 			
-			random = Random.Range(Mathf.FloorToInt((float)randInt * 2f), numberOfBanana);
-			buffer = (int) rand + random;
+			start = Random.Range(Mathf.FloorToInt(sectionSize * 2f), numberOfBanana);
+			end = runLength + start;
 			
-			for (int i48 = random; i48 < buffer; i48++)
+			for (int i6 = start; i6 < end; i6++)
 			{
-				float angle = i48 * Mathf.PI * 2 / numberOfBanana;
+				float angle = i6 * Mathf.PI * 2 / numberOfBanana;
 				Vector3 pos =  new Vector3(Mathf.Cos(angle), 0, Mathf.Sin(angle)) * radius;
 				GameObject gr = Instantiate(bananaPrefab, pos, Quaternion.LookRotation(-pos)) as GameObject;
 				gr.transform.parent = transform;
@@ -448,7 +443,7 @@ public class LabyrinthGenerator : MonoBehaviour {
 			if (i3 == 0)
 			{
 				// The player starts 3 units above the first walkway piece, on the positive x axis.
-				GameObject pla = Instantiate(selectedPlayer, new Vector3(pos.x, pos.y + 3, pos.z), Quaternion.LookRotation(-pos)) as GameObject;
+				Instantiate(selectedPlayer, new Vector3(pos.x, pos.y + 3, pos.z), Quaternion.LookRotation(-pos));
 			}
 		}
 
