@@ -1,18 +1,15 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 [AddComponentMenu("Mesh/Combine Children")]
 public class MergeObjects : MonoBehaviour
 {
-	public MergeObjects()
-	{
-	}
-
 	private void Start()
 	{
 		// Combined meshes sit under this object with an identity local transform, so vertices are
 		// moved into its local space.
 		Matrix4x4 myTransform = transform.worldToLocalMatrix;
-		System.Collections.Generic.Dictionary<Material, System.Collections.Generic.List<CombineInstance>> hash = new System.Collections.Generic.Dictionary<Material, System.Collections.Generic.List<CombineInstance>>();
+		Dictionary<Material, List<CombineInstance>> instancesByMaterial = new Dictionary<Material, List<CombineInstance>>();
 
 		MeshRenderer[] mrs = GetComponentsInChildren<MeshRenderer>();
 		MeshFilter[] meshFilters = GetComponentsInChildren<MeshFilter>();
@@ -21,9 +18,9 @@ public class MergeObjects : MonoBehaviour
 		{
 			foreach (Material mat in mr.sharedMaterials)
 			{
-				if (mat != null && !hash.ContainsKey(mat))
+				if (mat != null && !instancesByMaterial.ContainsKey(mat))
 				{
-					hash.Add(mat, new System.Collections.Generic.List<CombineInstance>());
+					instancesByMaterial.Add(mat, new List<CombineInstance>());
 				}
 			}
 		}
@@ -33,18 +30,17 @@ public class MergeObjects : MonoBehaviour
 			{
 				continue;
 			}
-			CombineInstance ci;
-			ci = new CombineInstance();
+			CombineInstance ci = new CombineInstance();
 			ci.mesh = mf.sharedMesh;
 			ci.transform = myTransform * mf.transform.localToWorldMatrix;
 			// Each filter is bucketed by its renderer's first shared material only.
-			hash[mf.renderer.sharedMaterial].Add(ci);
+			instancesByMaterial[mf.renderer.sharedMaterial].Add(ci);
 			// Originals are hidden, not destroyed, apart from the children named below.
 			mf.renderer.enabled = false;
 
 		}
 
-		foreach (Material mat in hash.Keys)
+		foreach (Material mat in instancesByMaterial.Keys)
 		{
 			GameObject go = new GameObject("Combined mesh");
 			go.transform.parent = transform;
@@ -54,7 +50,7 @@ public class MergeObjects : MonoBehaviour
 
 
 			MeshFilter filter = go.AddComponent<MeshFilter>();
-			filter.mesh.CombineMeshes(hash[mat].ToArray(), true, true);
+			filter.mesh.CombineMeshes(instancesByMaterial[mat].ToArray(), true, true);
 
 			// This stuff makes it collide
 			go.AddComponent<Rigidbody>();
